@@ -12,5 +12,6 @@ public enum GameState
 public enum VehicleState
 {
     driving,
-    flying
+    flying,
+    transition
 }
