@@ -33,4 +33,12 @@ public class TreeScript : MonoBehaviour {
         straight.z = -speed;
         rb.velocity = straight * speedMult;
 	}
+
+    private void OnCollisionEnter(Collision col)
+    {
+        if (col.gameObject.tag == "enemy")
+        {
+            this.gameObject.SetActive(false);
+        }
+    }
 }
