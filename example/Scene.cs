@@ -215,7 +215,7 @@ public static class Scene
         tree.AddComponent<Rigidbody>();
         Box(tree, 1f, 4f, 1f);
         man.tree = new[] { tree };
-        GameObject obstacle = Prefab("Obstacle");
+        GameObject obstacle = Prefab("Obstacle", "Obstacle");
         obstacle.AddComponent<Obstacles>();
         obstacle.AddComponent<Rigidbody>();
         Box(obstacle, 1.5f, 1.5f, 1.5f);

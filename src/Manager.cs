@@ -72,6 +72,7 @@ public class Manager : MonoBehaviour {
 	SunScript sunScript;
 	MeshNoise gridNoise;
 	GridScript gridScript;
+	MountainScript mountainScript;
 	LogoScript logoScript;
 	float standardSpeed;
 	CameraShake camShake;
@@ -351,6 +352,7 @@ public class Manager : MonoBehaviour {
 	void FindStuff () {
 		sunScript = GameObject.Find ("Sun").GetComponent<SunScript> ();
 		gridScript = GameObject.Find ("Grid").GetComponent<GridScript> ();
+		mountainScript = GameObject.Find ("Mountains").GetComponent<MountainScript> ();
 		logoScript = GameObject.Find ("LogoRotator").GetComponent<LogoScript> ();
 		ui = GameObject.Find ("LogoRotator").GetComponent<UIManager> ();
 		gridNoise = gameObject.GetComponent<MeshNoise> ();
@@ -380,6 +382,7 @@ public class Manager : MonoBehaviour {
 		sunScript.SunRise ();
 		gridNoise.CauseNoise ();
 		gridScript.Move ();
+		mountainScript.Move ();
 		logoScript.Playing ();
 		spawnTime = 5f;
 		obsTimer = startObsTimer;
@@ -473,6 +476,7 @@ public class Manager : MonoBehaviour {
 			movement.DriveState ();
 			movement.ResetPosition (true);
 			guns.GunsOff ();
+			camFollow.FindPlayer (player.transform);
 			i = 2;
 		}
 		ui.UpdateHealth ();

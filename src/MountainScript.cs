@@ -96,7 +96,7 @@ public class MountainScript : MonoBehaviour {
     }
 
     // to switch movement states
-    void Move() {
+    public void Move() {
         state = State.Move;
     }
 

@@ -249,6 +249,11 @@ public class PlayerController : MonoBehaviour
             col.gameObject.SetActive(false);
             
         }
+        else if (col.gameObject.tag == "Cassette")
+        {
+            manager.PowerUp();
+            col.gameObject.SetActive(false);
+        }
     }
     public void DriveState()
     {

@@ -22,6 +22,36 @@ public static class Play
         return Man;
     }
 
+    /// <summary>A run on Track0 with the craft on the road. Unless busy, no obstacles come and only
+    /// the first cassette.</summary>
+    public static Manager Drive(bool busy = false, int seed = 1)
+    {
+        Manager man = Menu(seed);
+        if (!busy)
+        {
+            man.maxObsTimer = 1000f;
+            man.minPowerTimer = man.maxPowerTimer = 1000f;
+        }
+        Do("press Track0", "wait 4");
+        return man;
+    }
+
+    /// <summary>Waits for an active object with the tag and returns it.</summary>
+    public static GameObject Next(string tag)
+    {
+        for (int i = 0; GameObject.FindWithTag(tag) == null && i < 600; i++) Engine.Step();
+        return GameObject.FindWithTag(tag);
+    }
+
+    /// <summary>Puts the object, active, on the craft and lets a few fixed steps pass.</summary>
+    public static GameObject Hit(GameObject thing)
+    {
+        thing.SetActive(true);
+        thing.transform.position = Craft.transform.position;
+        Engine.Run(0.05f);
+        return thing;
+    }
+
     public static Manager Man => GameObject.Find("Main Camera").GetComponent<Manager>();
     public static UIManager UI => GameObject.Find("LogoRotator").GetComponent<UIManager>();
     public static GameObject Craft => GameObject.FindWithTag("Player");

@@ -227,13 +227,13 @@ namespace UnityEngine
                 if (rb.gameObject.activeInHierarchy) rb.transform.position += rb.velocity * Time.fixedDeltaTime;
 
             Collider[] live = colliders.Where(c => c.gameObject.activeInHierarchy).ToArray();
-            var now = new HashSet<(Collider, Collider)>();
+            var now = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
                     if (live[i].transform.root != live[j].transform.root && live[i].Overlaps(live[j]))
                         now.Add((live[i], live[j]));
             var previous = contacts;
-            contacts = now;
+            contacts = new HashSet<(Collider, Collider)>(now);
             foreach (var (a, b) in now)
             {
                 if (previous.Contains((a, b)) || !a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy) continue;
