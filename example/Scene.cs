@@ -263,6 +263,7 @@ public static class Scene
         player.AddComponent<AudioSource>();
         // Tall enough to meet road-level objects wherever the craft rides.
         Box(player, 1.5f, 14f, 2f);
+        player.AddComponent<Rigidbody>();
         return player;
     }
 
@@ -273,6 +274,7 @@ public static class Scene
         script.speed = speed;
         script.lifeTime = lifeTime;
         Box(shot, 0.5f, 0.5f, 1f);
+        shot.AddComponent<Rigidbody>();
         return shot;
     }
 

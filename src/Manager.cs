@@ -158,6 +158,7 @@ public class Manager : MonoBehaviour {
 		// when it ends, so overlapping pickups stack and then unwind one level at a time.
 		if (boostLvl >= maxBoost) {
 			boostLvl = maxBoost;
+			StartFlying ();
 		} else {
 			boostLvl += 1;
 			glitch.JuiceUp ();
@@ -336,6 +337,16 @@ public class Manager : MonoBehaviour {
 			GameObject obj = Instantiate (cassette) as GameObject;
 			obj.SetActive (false);
 			tapes.Add (obj);
+		}
+
+		mothers = new List<GameObject> ();
+		for (int i = 0; i < pooledMoms; i++) {
+			int randy = RNG.Ints (0, motherShips.Length);
+			GameObject obj = Instantiate (motherShips [randy]) as GameObject;
+			motherScripts [i] = obj.GetComponent<MotherShip> ();
+			motherScripts [i].Initialize ();
+			obj.SetActive (false);
+			mothers.Add (obj);
 		}
 
 		obs = new List<GameObject> ();
@@ -635,6 +646,7 @@ public class Manager : MonoBehaviour {
 		yield return new WaitForSeconds (playerDeathWait);
 		player.SetActive (false);
 		playerExplosion.SetActive (false);
+		ResetWorld ();
 		Time.timeScale = 1f;
 		gState = GameState.menu;
 		logoScript.Showing ();

@@ -108,6 +108,13 @@ public class WeaponsManager : MonoBehaviour
             go.transform.SetParent(pool.transform);
             bulletOne.Add(go);
         }
+        missiles = new List<GameObject>();
+        for (int i = 0; i < pooledMissiles; i++)
+        {
+            missiles.Add(Instantiate(missile));
+            missiles[i].SetActive(false);
+            missiles[i].transform.SetParent(pool.transform);
+        }
     }
 
     public void StartShoot()

@@ -52,6 +52,24 @@ public static class Play
         return thing;
     }
 
+    /// <summary>Catches the run's cassette again and again until the craft takes off.</summary>
+    public static GameObject TakeOff(GameObject cassette = null)
+    {
+        cassette = cassette ?? Next("Cassette");
+        for (int i = 0; i < 5; i++) Hit(cassette);
+        return cassette;
+    }
+
+    /// <summary>A player's shot, made active where the target is.</summary>
+    public static void Shot(GameObject target)
+    {
+        GameObject shot = UnityEngine.Object.Instantiate(Craft.GetComponent<WeaponsManager>().bullet[0]);
+        shot.transform.position = target.transform.position;
+        shot.SetActive(true);
+    }
+
+    public static int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
+
     public static Manager Man => GameObject.Find("Main Camera").GetComponent<Manager>();
     public static UIManager UI => GameObject.Find("LogoRotator").GetComponent<UIManager>();
     public static GameObject Craft => GameObject.FindWithTag("Player");

@@ -220,6 +220,9 @@ namespace UnityEngine
                 if (match(r)) r.stopped = true;
         }
 
+        // As in Unity, a pair raises messages only when one of the two carries a Rigidbody.
+        static bool Moves(Collider c) => c.gameObject.GetComponent<Rigidbody>() != null;
+
         /// <summary>Moves bodies, then sends enter messages for colliders that began to overlap.</summary>
         static void Physics()
         {
@@ -230,7 +233,7 @@ namespace UnityEngine
             var now = new List<(Collider, Collider)>();
             for (int i = 0; i < live.Length; i++)
                 for (int j = i + 1; j < live.Length; j++)
-                    if (live[i].transform.root != live[j].transform.root && live[i].Overlaps(live[j]))
+                    if (live[i].transform.root != live[j].transform.root && (Moves(live[i]) || Moves(live[j])) && live[i].Overlaps(live[j]))
                         now.Add((live[i], live[j]));
             var previous = contacts;
             contacts = new HashSet<(Collider, Collider)>(now);
