@@ -269,10 +269,7 @@ public class Manager : MonoBehaviour {
 					// is about 1.21s after 50 obstacles. PlayerDeath restores it from
 					// startObsTimer.
 					maxObsTimer = maxObsTimer * obsTimeDecay;
-					// The timer restarts at 0.99 rather than zero, so the next wait is shorter
-					// than maxObsTimer by that much and reaches zero once maxObsTimer falls below
-					// 0.99.
-					obsTimer = 0.99f;
+					obsTimer = 0f;
 				}
 				
 

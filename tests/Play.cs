@@ -14,6 +14,23 @@ public static class Play
         return Man;
     }
 
+    /// <summary>Quits as the example does at the end of input, then starts again on the same prefs.</summary>
+    public static Manager Restart()
+    {
+        Application.Quit();
+        Program.Start();
+        Engine.Run(15f);
+        return Man;
+    }
+
+    /// <summary>Picks up for score, then crashes and waits for the death screen.</summary>
+    public static void Die(Manager man, int pickups)
+    {
+        for (int i = 0; i < pickups; i++) man.PowerUp();
+        for (int i = 0; i < 3; i++) man.DamagePlayer();
+        Engine.Run(25f);
+    }
+
     /// <summary>Boots and waits until the track buttons show.</summary>
     public static Manager Menu(int seed = 1)
     {
