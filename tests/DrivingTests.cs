@@ -1,4 +1,5 @@
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 public class DrivingTests
@@ -30,6 +31,8 @@ public class DrivingTests
     public void TheRoadRisesAndItsObjectsComeAndAreRecycled()
     {
         Manager man = Play.Drive(busy: true);
+        // The craft is kept out of harm so that the run goes on.
+        Object.Destroy(Play.Craft.GetComponent<Collider>());
         Engine.Run(3f);
         Assert.True(man.RoadHeight() > -10f);
         GameObject[] trees = GameObject.FindGameObjectsWithTag("tree");
@@ -39,9 +42,11 @@ public class DrivingTests
         Assert.NotNull(GameObject.FindWithTag("Cassette"));
         Assert.NotNull(GameObject.FindWithTag("Obstacle"));
 
-        // A minute on the road, whatever becomes of the craft, doesn't use up the pools.
+        // A minute on the road doesn't use up the pools.
         Engine.Run(60f);
+        Assert.Equal(3, man.GetHealth());
         Assert.True(GameObject.FindGameObjectsWithTag("tree").Length < man.treePoolSize);
+        Assert.True(GameObject.FindGameObjectsWithTag("Obstacle").Length < man.tapePoolSize);
     }
 
     [Fact]

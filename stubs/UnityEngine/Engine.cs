@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine's run time: the scene, the frame loop (Start, FixedUpdate with the
-// physics step, Update, coroutines), Time, WaitForSeconds and Instantiate's copying. Engine is the
-// stand-in's own class: the host calls Step or Run where Unity would run its player loop.
+// Stand-in for the Unity engine's run time: the scene, the frame loop (Start, OnEnable on activation,
+// FixedUpdate with the physics step, Update, coroutines), Time, WaitForSeconds and Instantiate's
+// copying. Engine is the stand-in's own class: the host calls Step or Run where Unity would run its
+// player loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
