@@ -21,6 +21,7 @@ public static class Program
     static UIManager UI => GameObject.Find("LogoRotator").GetComponent<UIManager>();
     static Manager Man => GameObject.Find("Main Camera").GetComponent<Manager>();
     static GameObject Craft => GameObject.FindWithTag("Player");
+    static CNTouchpad Pad => GameObject.Find("CNTouchpad").GetComponent<CNTouchpad>();
 
     static readonly Dictionary<string, Action> Buttons = new Dictionary<string, Action>
     {
@@ -93,15 +94,13 @@ public static class Program
                     Press(words[1]);
                     break;
                 case "touch":
-                    var pad = GameObject.Find("CNTouchpad").GetComponent<CNTouchpad>();
-                    pad.horizontal = Number(words[1]);
-                    pad.vertical = Number(words[2]);
+                    Pad.horizontal = Number(words[1]);
+                    Pad.vertical = Number(words[2]);
                     Man.TouchYes();
                     break;
                 case "lift":
-                    var lifted = GameObject.Find("CNTouchpad").GetComponent<CNTouchpad>();
-                    lifted.horizontal = 0f;
-                    lifted.vertical = 0f;
+                    Pad.horizontal = 0f;
+                    Pad.vertical = 0f;
                     Man.TouchNo();
                     break;
                 case "fire":
