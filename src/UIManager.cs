@@ -609,9 +609,7 @@ public class UIManager : MonoBehaviour {
 
         roll = RNG.Ints(0, 100);
 
-        // roll and chance are both on the RNG.Ints(0, 100) scale; with chance 0 a roll of 0 still
-        // passes, so recovery is never fully ruled out unless RNG.Ints excludes 0.
-        if (roll <= chance)
+        if (roll < chance)
         {
             reward = RNG.Ints(minReward, maxReward);
             // The drawn reward is doubled, so minReward 5 and maxReward 10 give a payout of at
