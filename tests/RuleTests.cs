@@ -25,6 +25,7 @@ public class RuleTests
     [Fact]
     public void TheTimerShowsHundredthsAsHoursMinutesAndSeconds()
     {
+        Play.Boot();
         UIManager ui = Play.UI;
         Assert.Equal("00:02:30", Call(ui, "FixTime", 1.5f));
         Assert.Equal("01:01:01", Call(ui, "FixTime", 36.61f));
