@@ -147,9 +147,37 @@ public static class Program
         }
     }
 
+    static readonly string[] Ahead = { "Cassette", "Obstacle", "MotherShip", "Enemy" };
+
+    /// <summary>Where the craft is and where its reticle points while shown, then, nearest first, a
+    /// few of each kind of thing in front of it: x@distance on the road, x,y,distance in the air.</summary>
+    static string Seen()
+    {
+        GameObject craft = Craft;
+        if (craft == null)
+        {
+            return "";
+        }
+        Vector3 c = craft.transform.position;
+        Vector3 behind = new Vector3(0f, 0f, c.z);
+        GameObject reticle = craft.GetComponent<WeaponsManager>().reticle[0];
+        var ahead = Ahead.SelectMany(tag => GameObject.FindGameObjectsWithTag(tag)
+            .Where(o => o.transform.position.z > c.z).OrderBy(o => o.transform.position.z).Take(3)
+            .Select(o => Place(Label(tag, o), o.transform.position - behind, tag == "Cassette" || tag == "Obstacle")));
+        return string.Format(CultureInfo.InvariantCulture, "  craft x={0:F2} y={1:F2}", c.x, c.y)
+            + (reticle.activeInHierarchy ? Place(" reticle", reticle.transform.position - behind, false) : "")
+            + "  ahead: " + string.Join(" ", ahead) + "\n";
+    }
+
+    static string Label(string tag, GameObject o) => tag != "MotherShip" ? tag
+        : tag + (o.GetComponent<MotherShip>().shieldObj.activeSelf ? "(shield up)" : "(shield down)");
+
+    static string Place(string name, Vector3 p, bool road) => name + string.Format(CultureInfo.InvariantCulture,
+        road ? " {0:F1}@{2:F0}" : " {0:F1},{1:F1},{2:F0}", p.x, p.y, p.z);
+
     static string TextOf(string name) => GameObject.Find(name)?.GetComponent<Text>().text.Replace(Environment.NewLine, " | ");
 
-    /// <summary>The state line, then the panels, texts and music.</summary>
+    /// <summary>The state line, what the craft sees, then the panels, texts and music.</summary>
     public static string State()
     {
         Manager man = Man;
@@ -159,8 +187,10 @@ public static class Program
         return string.Format(CultureInfo.InvariantCulture,
             "t={0:F2} vehicle={1} health={2} score={3} wallet={4} boost={5} speed={6:F2} motherships={7} bots={8}\n",
             Time.time, man.vState, man.GetHealth(), man.GetScore(), man.GetWallet(), man.boostLvl, man.speed, moms, bots)
+            + Seen()
             + "  panels: " + string.Join(" ", Panels.Where(p => GameObject.Find(p) != null)) + "\n"
             + "  text: " + TextOf("TextBox") + "\n"
+            + (GameObject.Find("ScoresMenu") == null ? "" : "  scores: " + TextOf("ScoresMenu") + "\n")
             + "  points: " + TextOf("Points") + "  health: " + TextOf("Health") + "  time: " + TextOf("Time")
             + "  wallet: " + TextOf("WalletText") + "  pause: " + TextOf("PauseText") + "\n"
             + "  music: " + (music.clip == null ? "none" : music.clip.name) + (music.isPlaying ? " playing" : " stopped");

@@ -236,6 +236,9 @@ public static class Scene
         man.zPos = new[] { 30f, 40f, 50f };
         man.yPos = new[] { 0f, 3f, 6f };
         man.xPos = 10f;
+        // A pickup holds its boost level for littleBoostWait + boostLvl seconds; 3 s lets a player
+        // who catches the cassettes reach top boost and take off.
+        man.littleBoostWait = 3f;
         man.deathNoise = Clip("death");
         man.pickupNoise = Clip("pickup");
         man.hitNoise = Clip("hit");

@@ -67,8 +67,9 @@ public class DrivingTests
 
         Engine.Run(2f);
         Assert.True(man.speed > man.boostRate[0] && cam.fieldOfView > man.mainFov[0]);
-        // The second pickup holds for 1 + 2 s, the first for 1 + 1 s after its own pickup.
-        Engine.Run(1.5f);
+        // With the scene's littleBoostWait of 3 s the second pickup holds for 3 + 2 s, the first
+        // for 3 + 1 s after its own pickup.
+        Engine.Run(3.5f);
         Assert.Equal(0, man.boostLvl);
         Engine.Run(8f);
         Assert.True(man.speed < man.boostRate[1]);
