@@ -511,7 +511,7 @@ public class Manager : MonoBehaviour {
 
 
 		// Retries random slots until a free tape is found; if all tapes are active this spins
-		// forever. The same holds for SpawnObstacle and SpawnTree.
+		// forever. The same holds for SpawnTree.
 		int j = RNG.Ints (0, tapes.Count);
 		float i = 0;
 		while (i < 1) {
@@ -526,6 +526,10 @@ public class Manager : MonoBehaviour {
 	}
 
 	void SpawnObstacle () {
+		// With every pooled obstacle already in play, none is spawned this time.
+		if (obs.TrueForAll (o => o.activeInHierarchy)) {
+			return;
+		}
 
 		int j = RNG.Ints (0, obs.Count);
 		float i = 0;

@@ -1,4 +1,6 @@
 using UnityEngine;
+using System;
+using System.Threading.Tasks;
 using Object = UnityEngine.Object;
 using Xunit;
 
@@ -47,6 +49,19 @@ public class DrivingTests
         Assert.Equal(3, man.GetHealth());
         Assert.True(GameObject.FindGameObjectsWithTag("tree").Length < man.treePoolSize);
         Assert.True(GameObject.FindGameObjectsWithTag("Obstacle").Length < man.tapePoolSize);
+    }
+
+    [Fact]
+    public void AFullObstaclePoolSpawnsNoneAndTheRunGoesOn()
+    {
+        Manager man = Play.Drive(busy: true);
+        Object.Destroy(Play.Craft.GetComponent<Collider>());
+        man.maxObsTimer = 0.001f;
+        float start = Time.time;
+        // Run on another thread under a time limit, so that a spawn that never ends fails the test.
+        Assert.True(Task.Run(() => Engine.Run(3f)).Wait(TimeSpan.FromSeconds(30)));
+        Assert.Equal(man.tapePoolSize, GameObject.FindGameObjectsWithTag("Obstacle").Length);
+        Assert.True(Time.time >= start + 3f);
     }
 
     [Fact]
