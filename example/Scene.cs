@@ -250,6 +250,9 @@ public static class Scene
         var controller = player.AddComponent<PlayerController>();
         controller.player = player;
         controller.pad = pad;
+        // Turns are held to maxYaw and maxPitch (10 degrees); at this speed the craft still
+        // crosses the road in about three seconds.
+        controller.masterSpeed = 4f;
         controller.straight = Make("Straight", player);
         controller.smallBoost = Make("SmallBoost", player);
         controller.bigBoost = Make("BigBoost", player);

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Follows the target with SmoothDamp each physics step, then pins the camera yOffset above the
-/// damped position and at z = -zOffset.
+/// Follows the target, yOffset above it, with SmoothDamp each physics step, then pins the camera at
+/// z = -zOffset.
 /// </summary>
 public class CameraFollow2D : MonoBehaviour
 {
@@ -34,15 +34,14 @@ public class CameraFollow2D : MonoBehaviour
             // Calculate "worldposition" at the center of screen with the same point from above
             Vector3 delta = target.position - camera.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, vPoint.z));
 
-            // Add actual position with delta to get target position
-            Vector3 destination = transform.position + delta;
+            // Add actual position with delta to get target position, yOffset above it
+            Vector3 destination = transform.position + delta + Vector3.up * yOffset;
 
             // Move towards that position
             transform.position = Vector3.SmoothDamp(transform.position, destination, ref velocity, dampTime);
-            // Offsets are applied after damping, so z ends at -zOffset every step (zOffset 4 gives
-            // z = -4).
+            // The z offset is applied after damping, so z ends at -zOffset every step (zOffset 4
+            // gives z = -4).
             destination = transform.position;
-            destination.y += yOffset;
             destination.z = -zOffset;
             transform.position = destination;
         }

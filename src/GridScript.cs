@@ -73,18 +73,18 @@ public class GridScript : MonoBehaviour {
 
     void MoveGrid(float s)
     {
-        float t = Time.time;
+        float t = Time.deltaTime;
 
-        // Offset comes from absolute time times speed, so any speed change jumps the texture
-        // rather than continuing smoothly from where it was.
-        float offset = Mathf.Repeat(t * s, 1);
+        // Each offset moves on from where it was by the frame's time times speed, so a speed
+        // change only changes how fast the texture scrolls.
+        float offset = Mathf.Repeat(-mat.GetTextureOffset("_MainTex").y + t * s, 1);
 
         change = new Vector2(0, -offset);
 
         mat.SetTextureOffset("_MainTex", change);
 
         // The road scrolls roadMult times faster; at 2 it wraps twice per cycle of the first grid.
-        offset = Mathf.Repeat(t * s * roadMult, 1);
+        offset = Mathf.Repeat(-matTwo.GetTextureOffset("_MainTex").y + t * s * roadMult, 1);
 
         change = new Vector2(0, -offset);
 

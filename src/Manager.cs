@@ -654,6 +654,9 @@ public class Manager : MonoBehaviour {
 		// Runs before the score is added to the wallet and saved, so the new table entry is part
 		// of the same save.
 		ui.PlayerDeath (InsertHighScore (score));
+		if (score > highScore) {
+			highScore = score;
+		}
 		wallet += score;
 
 		SaveData ();

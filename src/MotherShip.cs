@@ -88,6 +88,7 @@ public class MotherShip : MonoBehaviour
 	public void						WakeUp(VehicleState s)
 	{
 		vState = s;
+		health = 100.0f;
 		ShieldOn();
 		BotCount();
 		KillReset();
@@ -181,6 +182,9 @@ public class MotherShip : MonoBehaviour
 		for(int i = 0; i < botNum; i++)
 		{
 			yield return new WaitForSeconds(0.2f);
+			// With every pooled bot already in play, this one is skipped.
+			if(botList.TrueForAll(b => b.activeInHierarchy))
+				continue;
 			// Keeps drawing pool slots until one is inactive. Setting j to 2 ends the search after
 			// one bot is placed.
 			for(int j = 0, r = RNG.Ints(0, botList.Count); j < 1;)

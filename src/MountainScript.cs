@@ -68,10 +68,10 @@ public class MountainScript : MonoBehaviour {
 
     // Parallax!!!!!
     void MoveGrid(float s) {
-        float t = Time.time;
-        // The offset comes from elapsed time times current speed, wrapped into [0, 1). With t =
-        // 12.5 and s = 0.1, 1.25 becomes 0.25.
-        float speed = Mathf.Repeat(t * s, 1f);
+        float t = Time.deltaTime;
+        // The offset moves on by the frame's time times current speed, wrapped into [0, 1), so a
+        // change of speed changes only how fast it scrolls. From 0.95, 0.5 s at 0.1 gives 0.0.
+        float speed = Mathf.Repeat(change.x + t * s, 1f);
 
         change = new Vector2(speed, 0);
 

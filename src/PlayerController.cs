@@ -127,11 +127,11 @@ public class PlayerController : MonoBehaviour
         minYaw = -maxYaw;
         minPitch = -maxPitch;
         // These limits act on the raw x and y quaternion components, which ChangeAngles clamps
-        // directly.
-        maxRot.y += maxYaw;
-        minRot.y -= maxYaw;
-        maxRot.x += maxPitch;
-        minRot.x -= maxPitch;
+        // directly, so each is that component of a turn of maxYaw or maxPitch degrees.
+        maxRot.y = Quaternion.Euler(0, maxYaw, 0).y;
+        minRot.y = Quaternion.Euler(0, minYaw, 0).y;
+        maxRot.x = Quaternion.Euler(maxPitch, 0, 0).x;
+        minRot.x = Quaternion.Euler(minPitch, 0, 0).x;
     }
     void ChangeAngles()
     {
@@ -269,6 +269,7 @@ public class PlayerController : MonoBehaviour
         while (transform.position != centerPos)
         {
             transform.position = Vector3.Lerp(transform.position, centerPos, Time.deltaTime / 10);
+            yield return null;
         }
         yield return new WaitForSeconds(2);
         SetBoundaries();

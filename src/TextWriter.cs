@@ -51,11 +51,14 @@ public class TextWriter : MonoBehaviour
         textBox.text += s;
         // The cursor stays up for half of blinkTime, so 0.5 s of every 1 s at the default value.
         yield return new WaitForSeconds(blinkTime / 2);
-        s = textBox.text;
-        // Drops the last character, which is the cursor only if nothing changed the text during
-        // the wait.
-        s = s.Substring(0, s.Length - 1);
-        textBox.text = s;
+        // Drops the last character only while it is still the cursor; WriteScript may have
+        // cleared or retyped the text during the wait.
+        if (textBox.text.EndsWith(s))
+        {
+            s = textBox.text;
+            s = s.Substring(0, s.Length - 1);
+            textBox.text = s;
+        }
         StopCoroutine(Blink());
     }
 
@@ -121,6 +124,6 @@ public class TextWriter : MonoBehaviour
 
     public void StopWriting()
     {
-        StopCoroutine(TextAnim(words));
+        StopAllCoroutines();
     }
 }

@@ -768,8 +768,8 @@ public class UIManager : MonoBehaviour {
 
     public void PauseGame()
     {
-        // man.PauseGame toggles and returns the new paused state; music resumes from the start of
-        // its clip because Play(0) restarts playback.
+        // man.PauseGame toggles and returns the new paused state; UnPause resumes the paused track
+        // where it stopped.
         if (man.PauseGame())
         {
             pauseText.text = pausedString;
@@ -779,7 +779,7 @@ public class UIManager : MonoBehaviour {
         {
             pauseText.text = playingString;
             pauseText.fontSize = playSize;
-            music.Play(0);
+            music.UnPause();
         }
     }
 

@@ -18,7 +18,11 @@ public class DrivingTests
     {
         Play.Drive();
         Assert.True(Steer(1f) > 0.1f);
-        Play.Do("wait 3");
+        // Held on, the turn stops at maxYaw.
+        Play.Do("touch 1 0", "wait 1");
+        float maxYaw = Play.Craft.GetComponent<PlayerController>().maxYaw;
+        Assert.True(Play.Craft.transform.forward.z >= MathF.Cos(maxYaw * Mathf.Deg2Rad) - 1e-4f);
+        Play.Do("lift", "wait 3");
         Assert.True(Steer(-1f) < -0.1f);
 
         Manager man = Play.Menu();

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -31,7 +33,7 @@ public class FlyingTests
     [Fact]
     public void MothershipsFallAndTheRunDrivesToTheNextLevel()
     {
-        Manager man = Play.Drive();
+        Manager man = Play.Drive(seed: 4);
         GameObject cassette = Play.Next("Cassette");
         MotherShip mom = FirstWave(cassette);
         Assert.Equal(1, Play.Count("MotherShip"));
@@ -68,6 +70,28 @@ public class FlyingTests
 
         FirstWave(cassette);
         Assert.Equal(2, Play.Count("MotherShip"));
+        // With this seed the second wave wakes the fallen mothership again, with its health back:
+        // a shot on the lowered shield doesn't bring it down.
+        Assert.True(mom.gameObject.activeSelf);
+        for (int i = 0; i < mom.botPoolSize; i++) mom.BotKilled(i);
+        Play.Shot(mom.gameObject);
+        Engine.Run(0.05f);
+        Assert.True(mom.body.activeSelf);
+    }
+
+    [Fact]
+    public void AnOverlappingWaveThatFindsThePoolFullLeavesTheGameRunning()
+    {
+        Play.Drive();
+        Play.TakeOff();
+        // The wave's first bot rams the craft before the second sets out.
+        GameObject first = Play.Next("Enemy");
+        first.GetComponent<SplineWalker>().on = false;
+        Play.Hit(first);
+        float start = Time.time;
+        // Run on another thread under a time limit, so that a spawn that never ends fails the test.
+        Assert.True(Task.Run(() => Engine.Run(6f)).Wait(TimeSpan.FromSeconds(30)));
+        Assert.True(Time.time >= start + 6f);
     }
 
     [Fact]

@@ -49,12 +49,15 @@ public class MenuTests
         Play.Drive();
         AudioSource music = GameObject.Find("Music").GetComponent<AudioSource>();
         Vector3 tree = GameObject.FindWithTag("tree").transform.position;
+        Material mountains = GameObject.Find("Mountains").GetComponent<MountainScript>().mat;
         Play.Do("press Pause");
+        Vector2 mountainsAt = mountains.GetTextureOffset("_MainTex");
         string shown = Play.Text("Time");
         Play.Do("wait 2");
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(shown, Play.Text("Time"));
         Assert.Equal(tree, GameObject.FindWithTag("tree").transform.position);
+        Assert.Equal(mountainsAt.x, mountains.GetTextureOffset("_MainTex").x);
         Assert.Equal("▌▐", Play.Text("PauseText"));
         Assert.False(music.isPlaying);
 

@@ -109,8 +109,8 @@ namespace UnityEngine
             isPlaying = true;
         }
 
-        public void Play(ulong delay = 0) { isPlaying = true; }
         public void Pause() { isPlaying = false; }
+        public void UnPause() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
     }
 
