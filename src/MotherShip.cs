@@ -340,6 +340,9 @@ public class MotherShip : MonoBehaviour
 
 	private void					SmallExplosion(Transform t)
 	{
+		// With every pooled explosion already in play, none is shown this time.
+		if(smallExplList.TrueForAll(e => e.activeInHierarchy))
+			return;
 		// Retries random slots until it finds an idle explosion.
 		int r = RNG.Ints(0, smallExplList.Count);
 		for(int i = 0; i < 1;)
