@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Threading.Tasks;
 using Object = UnityEngine.Object;
 using Xunit;
 
@@ -62,8 +61,7 @@ public class DrivingTests
         Object.Destroy(Play.Craft.GetComponent<Collider>());
         man.maxObsTimer = 0.001f;
         float start = Time.time;
-        // Run on another thread under a time limit, so that a spawn that never ends fails the test.
-        Assert.True(Task.Run(() => Engine.Run(3f)).Wait(TimeSpan.FromSeconds(30)));
+        Assert.True(Play.RunWithin(3f));
         Assert.Equal(man.tapePoolSize, GameObject.FindGameObjectsWithTag("Obstacle").Length);
         Assert.True(Time.time >= start + 3f);
     }

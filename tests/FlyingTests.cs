@@ -1,6 +1,4 @@
-using System;
 using System.Linq;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -89,8 +87,7 @@ public class FlyingTests
         first.GetComponent<SplineWalker>().on = false;
         Play.Hit(first);
         float start = Time.time;
-        // Run on another thread under a time limit, so that a spawn that never ends fails the test.
-        Assert.True(Task.Run(() => Engine.Run(6f)).Wait(TimeSpan.FromSeconds(30)));
+        Assert.True(Play.RunWithin(6f));
         Assert.True(Time.time >= start + 6f);
     }
 

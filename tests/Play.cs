@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -52,6 +53,10 @@ public static class Play
         Do("press Track0", "wait 4");
         return man;
     }
+
+    /// <summary>Runs frames on another thread under a 30 s limit, so that a frame that never ends
+    /// fails the test instead of hanging it.</summary>
+    public static bool RunWithin(float seconds) => Task.Run(() => Engine.Run(seconds)).Wait(TimeSpan.FromSeconds(30));
 
     /// <summary>Waits for an active object with the tag and returns it.</summary>
     public static GameObject Next(string tag)
