@@ -15,7 +15,7 @@ public class CameraShake : MonoBehaviour
     {
         if (shakeTime > 0)
         {
-            transform.position += new Vector3(RNG.Sporks(-intensity, intensity), RNG.Sporks(-intensity, intensity), 0f);
+            transform.position += new Vector3(RNG.Floats(-intensity, intensity), RNG.Floats(-intensity, intensity), 0f);
             shakeTime -= Time.deltaTime;
         }
         else

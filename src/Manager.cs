@@ -217,7 +217,7 @@ public class Manager : MonoBehaviour {
 
 		ui.OptionSetup (enhanced, inverted);
 
-		spawnTime = RNG.Sporks (1f, maxMomSpawnTime);
+		spawnTime = RNG.Floats (1f, maxMomSpawnTime);
 		SpawnTree ();
 	}
 	
@@ -237,7 +237,7 @@ public class Manager : MonoBehaviour {
 					if (momNum <= 0) {
 						SpawnMoms ();
 					}
-					spawnTime = RNG.Sporks (1f, maxMomSpawnTime);
+					spawnTime = RNG.Floats (1f, maxMomSpawnTime);
 				}
 				RoadChange (minRoadHeight);
 			}
@@ -245,7 +245,7 @@ public class Manager : MonoBehaviour {
 				powerTimer += Time.deltaTime;
 				if (powerTimer >= powerSpawnTime) {
 					SpawnCassette ();
-					powerSpawnTime = RNG.Sporks (minPowerTimer, maxPowerTimer);
+					powerSpawnTime = RNG.Floats (minPowerTimer, maxPowerTimer);
 					powerTimer = 0f;
 				}
 
@@ -451,7 +451,7 @@ public class Manager : MonoBehaviour {
 			if (!mothers[j].activeInHierarchy) {
 				
 				
-				momPos.x = RNG.Sporks (-(xPos), (xPos));
+				momPos.x = RNG.Floats (-(xPos), (xPos));
 				momPos.y = yPos [RNG.Ints (0, yPos.Length)];
 				momPos.z = zPos [RNG.Ints (0, zPos.Length)] + 20;
 				mothers [j].transform.position = momPos;
@@ -505,7 +505,7 @@ public class Manager : MonoBehaviour {
 
 
 	void SpawnCassette () {
-		float spaceVar = RNG.Sporks (-5f, 5f);
+		float spaceVar = RNG.Floats (-5f, 5f);
 		cassPos.x = spaceVar;
 		cassetteSpawn.transform.position = cassPos;
 
@@ -540,7 +540,7 @@ public class Manager : MonoBehaviour {
 				Vector3 newPos = cassetteSpawn.transform.position;
 
 				
-				newPos.x = RNG.Sporks (-5f, 5f);
+				newPos.x = RNG.Floats (-5f, 5f);
 
 				
 				obs[j].transform.position = newPos;
@@ -559,7 +559,7 @@ public class Manager : MonoBehaviour {
 	}
 
 	void SpawnTree () {
-		float randy = RNG.Sporks (0f, 360f);
+		float randy = RNG.Floats (0f, 360f);
 
 		int vert = RNG.Ints (0, trees.Count);
 		float i = 0;

@@ -37,7 +37,7 @@ public class MeshNoise : MonoBehaviour {
     public void CauseNoise()
     {
         // Random origins in 0 to 100 give a different landscape each run from the same mesh.
-        sampleStart = new Vector2(RNG.Sporks(0.0f, 100.0f), RNG.Sporks(0.0f, 100.0f));
+        sampleStart = new Vector2(RNG.Floats(0.0f, 100.0f), RNG.Floats(0.0f, 100.0f));
         vertices = mf.mesh.vertices;
         for (int i = 0; i < vertices.Length; i++)
         {
@@ -56,7 +56,7 @@ public class MeshNoise : MonoBehaviour {
 
     void FirstVerts()
     {
-        sampleStart = new Vector2(RNG.Sporks(0.0f, 100.0f), RNG.Sporks(0.0f, 100.0f));
+        sampleStart = new Vector2(RNG.Floats(0.0f, 100.0f), RNG.Floats(0.0f, 100.0f));
         for (int i = 0; i < vertices.Length; i++)
         {
             float x = sampleStart.x + (vertices[i].x * scale);
@@ -67,7 +67,7 @@ public class MeshNoise : MonoBehaviour {
 
     void NewVerts()
     {
-        sampleStart = new Vector2(RNG.Sporks(0.0f, 100.0f), RNG.Sporks(0.0f, 100.0f));
+        sampleStart = new Vector2(RNG.Floats(0.0f, 100.0f), RNG.Floats(0.0f, 100.0f));
         for (int i = 0; i < vertices.Length; i++)
         {
             float x = sampleStart.x + (vertices[i].x * scale);

@@ -95,7 +95,7 @@ public class MotherShip : MonoBehaviour
 		SpawnOn();
 		// This must stay after SpawnOn, which zeroes tOne and would wipe this head start on the
 		// first wave.
-		tOne = RNG.Sporks(1.5f, maxSpawnWait);
+		tOne = RNG.Floats(1.5f, maxSpawnWait);
 		body.SetActive(true);
 		bigExpl.SetActive(false);
 		exploding = false;
@@ -114,7 +114,7 @@ public class MotherShip : MonoBehaviour
 			tOne += Time.deltaTime;
 		if(spawned == false && tOne >= spawnWait && (shield == Shield.on))
 		{
-			spawnWait = RNG.Sporks(1.0f, maxSpawnWait);
+			spawnWait = RNG.Floats(1.0f, maxSpawnWait);
 			StartCoroutine("Spawning");
 			tOne = 0.0f;
 		}

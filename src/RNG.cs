@@ -1,19 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// The float overload includes max. The int overload excludes it.
+/// Floats includes max. Ints excludes it.
 /// </summary>
 public class RNG : MonoBehaviour
 {
-    public static float Sporks(float min, float max)
+    public static float Floats(float min, float max)
     {
-        float x = Random.Range(min, max);
-        return x;
+        return Random.Range(min, max);
     }
 
     public static int Ints(int min, int max)
     {
-        int x = Random.Range(min, max);
-        return x;
+        return Random.Range(min, max);
     }
 }

@@ -139,7 +139,7 @@ public class WeaponsManager : MonoBehaviour
     public void Shoot()
     {
         int z = 0;
-        // The int overload excludes the max, so indices run 0 to count-1. The loop keeps drawing
+        // Ints excludes the max, so indices run 0 to count-1. The loop keeps drawing
         // until it hits an inactive bullet.
         int x = RNG.Ints(0, pooledBullets);
         while (z < 1)
@@ -178,12 +178,12 @@ public class WeaponsManager : MonoBehaviour
         if (spawnedMissiles < missiles.Count)
         {
             int z = 0;
-            int x = (int)RNG.Sporks(0, missiles.Count);
+            int x = (int)RNG.Floats(0, missiles.Count);
             while (z < 1)
             {
                 if (missiles[x].activeInHierarchy)
                 {
-                    x = (int)RNG.Sporks(0, missiles.Count);
+                    x = (int)RNG.Floats(0, missiles.Count);
                 }
                 else
                 {
