@@ -312,9 +312,9 @@ public class Manager : MonoBehaviour {
 		plyrs = new List<GameObject> ();
 		// Fills players.Length + 1 slots with random prefabs, but SpawnPlayer only ever clones
 		// plyrs[0], so the player is picked at random once per load.
-		for (int i = 0, j = (int) (players.Length) + 1; i < j; i++) {
+		for (int i = 0, j = players.Length + 1; i < j; i++) {
 			int randy = RNG.Ints (0, players.Length);
-			GameObject obj = Instantiate (players [randy]) as GameObject;
+			GameObject obj = Instantiate (players [randy]);
 			obj.SetActive (false);
 			plyrs.Add (obj);
 		}
@@ -323,7 +323,7 @@ public class Manager : MonoBehaviour {
 		for (int i = 0; i < treePoolSize; i++) {
 			int randy = RNG.Ints (0, tree.Length);
 
-			GameObject obj = Instantiate (tree [randy]) as GameObject;
+			GameObject obj = Instantiate (tree [randy]);
 			obj.SetActive (false);
 			trees.Add (obj);
 		}
@@ -331,7 +331,7 @@ public class Manager : MonoBehaviour {
 		tapes = new List<GameObject> ();
 		for (int i = 0; i < tapePoolSize; i++) {
 			
-			GameObject obj = Instantiate (cassette) as GameObject;
+			GameObject obj = Instantiate (cassette);
 			obj.SetActive (false);
 			tapes.Add (obj);
 		}
@@ -339,7 +339,7 @@ public class Manager : MonoBehaviour {
 		mothers = new List<GameObject> ();
 		for (int i = 0; i < pooledMoms; i++) {
 			int randy = RNG.Ints (0, motherShips.Length);
-			GameObject obj = Instantiate (motherShips [randy]) as GameObject;
+			GameObject obj = Instantiate (motherShips [randy]);
 			motherScripts [i] = obj.GetComponent<MotherShip> ();
 			motherScripts [i].Initialize ();
 			obj.SetActive (false);
@@ -350,7 +350,7 @@ public class Manager : MonoBehaviour {
 		// The obstacle pool is sized by tapePoolSize, not by a setting of its own.
 		for (int i = 0; i < tapePoolSize; i++) {
 			int randy = RNG.Ints (0, obstacles.Length);
-			GameObject obj = Instantiate (obstacles [randy]) as GameObject;
+			GameObject obj = Instantiate (obstacles [randy]);
 			obj.SetActive (false);
 			obs.Add (obj);
 		}
@@ -476,7 +476,7 @@ public class Manager : MonoBehaviour {
 		float i = 0f;
 		// This loop runs exactly once because i is set to 2 inside it.
 		while (i < 1f) {
-			GameObject obj = Instantiate (plyrs [0]) as GameObject;
+			GameObject obj = Instantiate (plyrs [0]);
 			player = obj;
 			player.transform.position = playerSpawn.transform.position;
 			player.transform.rotation = playerSpawn.transform.rotation;
