@@ -195,8 +195,7 @@ public class BezierSpline : MonoBehaviour
 			t -= i;
 			i *= 3;
 		}
-		Vector3 v = transform.TransformPoint(Bezier.GetPoint(points[i], points[i + 1], points[i + 2], points[i + 3], t));
-		return (v);
+		return transform.TransformPoint(Bezier.GetPoint(points[i], points[i + 1], points[i + 2], points[i + 3], t));
 	}
 
 	public Vector3 GetPointWalker(float t, GameObject g)
@@ -215,8 +214,7 @@ public class BezierSpline : MonoBehaviour
 			i *= 3;
 		}
 		// Result is an offset from g's world position, not a world point.
-		Vector3 v = transform.TransformPoint(Bezier.GetPoint(points[i], points[i + 1], points[i + 2], points[i + 3], t)) - pos;
-		return (v);
+		return transform.TransformPoint(Bezier.GetPoint(points[i], points[i + 1], points[i + 2], points[i + 3], t)) - pos;
 	}
 
 	public Vector3 GetVelocity (float t)
@@ -234,8 +232,7 @@ public class BezierSpline : MonoBehaviour
 		}
 		// Subtracting the transformed origin keeps the transform's rotation and scale but drops
 		// its translation.
-		Vector3 v = transform.TransformPoint(Bezier.GetFirstDerivative(points[i], points[i + 1], points[i + 2], points[i + 3], t)) - transform.position;
-		return (v);
+		return transform.TransformPoint(Bezier.GetFirstDerivative(points[i], points[i + 1], points[i + 2], points[i + 3], t)) - transform.position;
 	}
 	
 	public Vector3 GetDirection (float t)
@@ -311,28 +308,20 @@ public class BezierSpline : MonoBehaviour
 		points[2].y = points[4].y;
 		points[2].z = points[4].z;
 		points[2].z += 10f;
-		float r = RNG.Floats(-20f, 20f);
-		points[4].x = r;
+		points[4].x = RNG.Floats(-20f, 20f);
 		points[4].x -= pos.x;
-		r = RNG.Floats(-20f, 20f);
-		points[5].x = r;
+		points[5].x = RNG.Floats(-20f, 20f);
 		points[5].x -= pos.x;
-		r = RNG.Floats(-10f, -2f);
-		points[4].z = r;
-		r = RNG.Floats(-39f, -25f);
-		points[5].z = r;
-		r = RNG.Floats(-5f, 5f);
-		points[4].y = r;
+		points[4].z = RNG.Floats(-10f, -2f);
+		points[5].z = RNG.Floats(-39f, -25f);
+		points[4].y = RNG.Floats(-5f, 5f);
 		points[4].y -= pos.y;
-		r = RNG.Floats(-5f, 5f);
-		points[5].y = r;
+		points[5].y = RNG.Floats(-5f, 5f);
 		points[5].y -= pos.y;
 		points[points.Length - 1].z = -40.0f;
-		r = RNG.Floats(-15f, 15f);
-		points[points.Length - 1].x = r;
+		points[points.Length - 1].x = RNG.Floats(-15f, 15f);
 		points[points.Length - 1].x -= pos.x;
-		r = RNG.Floats(-5.0f, 5.0f);
-		points[points.Length - 1].y = r;
+		points[points.Length - 1].y = RNG.Floats(-5.0f, 5.0f);
 		points[points.Length - 1].y -= pos.y;
 		// Index 4 lies past middle point 3, so point 4 stays fixed and point 2 is realigned. The
 		// earlier values for point 2 then only set its handle length.
@@ -357,23 +346,18 @@ public class BezierSpline : MonoBehaviour
 		points[2].y -= pos.y;
 		points[2].z = points[4].z;
 		points[2].z += 10f;
-		float r = RNG.Floats(-20f, 20f);
-		points[4].x = r;
+		points[4].x = RNG.Floats(-20f, 20f);
 		points[4].x -= pos.x;
-		r = RNG.Floats(-20f, 20f);
-		points[5].x = r;
+		points[5].x = RNG.Floats(-20f, 20f);
 		points[5].x -= pos.x;
-		r = RNG.Floats(-10f, -2f);
-		points[4].z = r;
-		r = RNG.Floats(-39f, -25f);
-		points[5].z = r;
+		points[4].z = RNG.Floats(-10f, -2f);
+		points[5].z = RNG.Floats(-39f, -25f);
 		points[4].y = 0.0f;
 		points[4].y -= pos.y;
 		points[5].y = 0.0f;
 		points[5].y -= pos.y;
 		points[points.Length - 1].z = -40.0f;
-		r = RNG.Floats(-15f, 15f);
-		points[points.Length - 1].x = r;
+		points[points.Length - 1].x = RNG.Floats(-15f, 15f);
 		points[points.Length - 1].x -= pos.x;
 		points[points.Length - 1].y = 0.0f;
 		points[points.Length - 1].y -= pos.y;

@@ -163,10 +163,8 @@ public class Manager : MonoBehaviour {
 			boostLvl += 1;
 			glitch.JuiceUp ();
 		}
-		// waitVar is computed but not used; the wait below is littleBoostWait + boostLvl, so with
-		// a 1s base and boostLvl 3 a pickup holds its level for 4s before dropping one.
-		float waitVar = (float) boostLvl / 2;
-		waitVar += littleBoostWait;
+		// The wait is littleBoostWait + boostLvl, so with a 1s base and boostLvl 3 a pickup holds
+		// its level for 4s before dropping one.
 		yield return new WaitForSeconds (littleBoostWait + boostLvl);
 		boostLvl -= 1;
 		if (boostLvl <= 0) {
@@ -428,8 +426,7 @@ public class Manager : MonoBehaviour {
 		SpawnPlayer ();
 		killed = false;
 
-		string tech = "startgame";
-		Analytics.CustomEvent (tech, new Dictionary<string, object> {
+		Analytics.CustomEvent ("startgame", new Dictionary<string, object> {
 			{ "songChoice", ui.GetLastSong () },
 			{ "walletAmount", wallet }
 		}); 
@@ -472,7 +469,6 @@ public class Manager : MonoBehaviour {
 		// The player is a fresh clone of a pooled template each life; the old one is destroyed
 		// first. Destroy on a null player does nothing.
 		Destroy (player);
-		Vector3 pos = new Vector3 (0f, 10f, 0f);
 		float i = 0f;
 		// This loop runs exactly once because i is set to 2 inside it.
 		while (i < 1f) {
@@ -505,8 +501,7 @@ public class Manager : MonoBehaviour {
 
 
 	void SpawnCassette () {
-		float spaceVar = RNG.Floats (-5f, 5f);
-		cassPos.x = spaceVar;
+		cassPos.x = RNG.Floats (-5f, 5f);
 		cassetteSpawn.transform.position = cassPos;
 
 
@@ -640,7 +635,6 @@ public class Manager : MonoBehaviour {
 		// delay is ten times playerDeathWait.
 		Time.timeScale = 0.1f;
 		playerExplosion.transform.position = player.transform.position;
-		Vector3 pos = new Vector3 (0f, 1f, 0f);
 		player.SetActive (false);
 		playerExplosion.SetActive (true);
 
@@ -661,8 +655,7 @@ public class Manager : MonoBehaviour {
 
 		SaveData ();
 
-		string tech = "playerDeath";
-		Analytics.CustomEvent(tech, new Dictionary<string, object>
+		Analytics.CustomEvent("playerDeath", new Dictionary<string, object>
 			{
 				{ "score", score },
 				{ "timeAlive", ui.GetTimePlayed () },
@@ -734,9 +727,8 @@ public class Manager : MonoBehaviour {
 			PlayerPrefs.SetInt ("walletAmount", 0);
 		}
 		if (PlayerPrefs.HasKey ("enhance")) {
-			int getEnhance = PlayerPrefs.GetInt ("enhance");
 			// Settings are stored as 0 or 1, and any nonzero int reads back as true.
-			enhanced = Convert.ToBoolean (getEnhance);
+			enhanced = Convert.ToBoolean (PlayerPrefs.GetInt ("enhance"));
 		} else {
 			// On first run, effects default to on and inverted controls to off; both are written
 			// straight away.
@@ -745,8 +737,7 @@ public class Manager : MonoBehaviour {
 		}
 
 		if (PlayerPrefs.HasKey ("inverted")) {
-			int getInverted = PlayerPrefs.GetInt ("inverted");
-			inverted = Convert.ToBoolean (getInverted);
+			inverted = Convert.ToBoolean (PlayerPrefs.GetInt ("inverted"));
 		} else {
 			inverted = false;
 			PlayerPrefs.SetInt ("inverted", Convert.ToInt32 (inverted));
@@ -845,8 +836,7 @@ public class Manager : MonoBehaviour {
 	}
 
 	public int GetHealth () {
-		int health = (int)this.health;
-		return health;
+		return (int)health;
 	}
 
 	public int [] GetHighScores () {
@@ -864,10 +854,8 @@ public class Manager : MonoBehaviour {
 
 	public void UnlockedSong (int choice) {
 		choice += 1;
-		string song = "song" + choice;
 
-		string tech = "songUnlock";
-		Analytics.CustomEvent(tech, new Dictionary<string, object>
+		Analytics.CustomEvent("songUnlock", new Dictionary<string, object>
 			{
 				{ "choice", choice }
 			});
@@ -875,8 +863,7 @@ public class Manager : MonoBehaviour {
 	}
 
 	public void AdRewarded (int reward) {
-		string tech = "adReward";
-		Analytics.CustomEvent(tech, new Dictionary<string, object>
+		Analytics.CustomEvent("adReward", new Dictionary<string, object>
 			{
 				{ "amount", reward}
 			});

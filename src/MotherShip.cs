@@ -408,10 +408,8 @@ public class MotherShip : MonoBehaviour
 	{
 		SpawnOff();
 		ShieldOn();
-		int t = botList.Count;
-		t -= 1;
 		// botList.Count bounds enemyScript here; both hold botPoolSize entries.
-		for(int i = t; i > -1; --i)
+		for(int i = botList.Count - 1; i > -1; --i)
 			enemyScript[i].ReturnToPool();
 		gameObject.SetActive(false);
 	}

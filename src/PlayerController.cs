@@ -282,8 +282,7 @@ public class PlayerController : MonoBehaviour
     {
         // Respawns at (0, 5, 0) facing the rest rotation; b decides whether the craft stays
         // active.
-        Vector3 newPos = new Vector3(0, 5, 0);
-        transform.position = newPos;
+        transform.position = new Vector3(0, 5, 0);
         transform.rotation = straightRot;
         xMove = Vector3.zero;
         yMove = Vector3.zero;

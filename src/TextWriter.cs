@@ -70,9 +70,8 @@ public class TextWriter : MonoBehaviour
     public void WriteScript(string[] script)
     {
         typing = true;
-        string s = string.Empty;
         // Empty text keeps TextAnim from putting a newline before the first line.
-        textBox.text = s;
+        textBox.text = string.Empty;
         StartCoroutine(ScriptWriter(script));
     }
 

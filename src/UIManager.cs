@@ -139,9 +139,7 @@ public class UIManager : MonoBehaviour {
 
         // Integer division drops fractions; the hour field is not wrapped, so it can grow past two
         // digits.
-        string converted = string.Format("{0:00}:{1:00}:{2:00}", s / 3600, (s / 60) % 60, s % 60);
-
-        return converted;
+        return string.Format("{0:00}:{1:00}:{2:00}", s / 3600, (s / 60) % 60, s % 60);
 
     }
 
@@ -149,8 +147,7 @@ public class UIManager : MonoBehaviour {
     {
         // Measured from real time since ResetTimer, unlike the displayed clock, which uses fixed
         // steps and the multiplier.
-        float time = (Time.time - startTime);
-        return time;
+        return Time.time - startTime;
     }
 
     string FixDigits(int i)

@@ -173,7 +173,6 @@ public class WeaponsManager : MonoBehaviour
 
     public void ShootMissile()
     {
-        GameObject target = GameObject.FindGameObjectWithTag("MotherShip");
         // spawnedMissiles only ever increases, capping total launches at the pool size.
         if (spawnedMissiles < missiles.Count)
         {
