@@ -556,10 +556,10 @@ public class Manager : MonoBehaviour {
 	void SpawnTree () {
 		float randy = RNG.Floats (0f, 360f);
 
-		int vert = RNG.Ints (0, trees.Count);
+		int j = RNG.Ints (0, trees.Count);
 		float i = 0;
 		while (i < 1) {
-			if (!trees[vert].activeInHierarchy) {
+			if (!trees[j].activeInHierarchy) {
 				// Alternates trees between the left and right road edges at -treeWidth and
 				// +treeWidth.
 				if (treeLR) {
@@ -568,14 +568,14 @@ public class Manager : MonoBehaviour {
 					treePos.x = treeWidth;
 				}
 				treeLR = !treeLR;
-				trees [vert].transform.position = treePos;
+				trees [j].transform.position = treePos;
 				// Rotate adds to the pooled tree's current rotation, so reused trees keep building
 				// up turn, which still looks random.
-				trees [vert].transform.Rotate (0f, 0f, randy);
-				trees [vert].SetActive (true);
+				trees [j].transform.Rotate (0f, 0f, randy);
+				trees [j].SetActive (true);
 				i = 2;
 			} else {
-				vert = RNG.Ints (0, trees.Count);
+				j = RNG.Ints (0, trees.Count);
 			}
 		}
 	}

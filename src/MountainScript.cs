@@ -71,9 +71,9 @@ public class MountainScript : MonoBehaviour {
         float t = Time.deltaTime;
         // The offset moves on by the frame's time times current speed, wrapped into [0, 1), so a
         // change of speed changes only how fast it scrolls. From 0.95, 0.5 s at 0.1 gives 0.0.
-        float speed = Mathf.Repeat(change.x + t * s, 1f);
+        float offset = Mathf.Repeat(change.x + t * s, 1f);
 
-        change = new Vector2(speed, 0);
+        change = new Vector2(offset, 0);
 
         mat.SetTextureOffset("_MainTex", change);
     }

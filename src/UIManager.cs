@@ -441,16 +441,16 @@ public class UIManager : MonoBehaviour {
         yield return new WaitForSeconds(0.25f);
         ScoreMenu(true);
 
-        int[] lib = man.GetHighScores();
-        string[] cream = new string[lib.Length];
+        int[] scores = man.GetHighScores();
+        string[] lines = new string[scores.Length];
 
-        for (int j = 0; j < lib.Length; j++)
+        for (int j = 0; j < scores.Length; j++)
         {
             // Ranks are 1-based; an empty score list writes an empty script.
-            cream[j] = (j + 1) + ") " + lib[j] + " bits";
+            lines[j] = (j + 1) + ") " + scores[j] + " bits";
         }
 
-        scoreWriter.WriteScript(cream);
+        scoreWriter.WriteScript(lines);
     }
 
     public void OptionMenu()
