@@ -714,7 +714,7 @@ public class Manager : MonoBehaviour {
 
 		// The table always loads as 10 entries, zeros when nothing is saved, which matches the
 		// length InsertHighScore expects.
-		highScores = PlayerPrefsX.GetIntArray ("highScores", 0, 10);
+		highScores = PlayerPrefsX.GetIntArray ("highScores", 0, highScores.Length);
 
 		if (PlayerPrefs.HasKey("highScore")) {
 			highScore = PlayerPrefs.GetInt ("highScore");
