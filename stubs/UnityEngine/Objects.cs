@@ -83,7 +83,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name);
         public static GameObject FindWithTag(string tag) => Engine.Live().FirstOrDefault(g => g.tag == tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Live().Where(g => g.tag == tag).ToArray();
     }
 
